@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MagnetBoy : MonoBehaviour
+{
+    public Animator animator;
+}
