@@ -132,11 +132,11 @@ public class ControlPanelManager : MonoBehaviour
     {
         if(ElementContainers != null)
         {
-            foreach (ElementContainer container in ElementContainers)
+            // Resets the instances that PaintControlElements created; the prefabs in the
+            // containers were never started or connected.
+            foreach (ControlElement element in GetComponentsInChildren<ControlElement>())
             {
-                // Resets the prefab references held in the containers, not the instances that
-                // PaintControlElements created.
-                container.ControlElement.Reset();
+                element.Reset();
             }
         }
     }
