@@ -111,6 +111,9 @@ public class TrackCar : Interactable, IPushButton, IRotarySwitch, ISlider
                     {
                         body.isKinematic = false;
                     }
+                    // Update still runs before the destroy at the end of the frame, and would
+                    // make a slave it still held kinematic again.
+                    Slave = null;
                 }
                 Destroy(this.gameObject);
             }
