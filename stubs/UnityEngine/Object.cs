@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static implicit operator bool(Object o) => !IsNull(o);
@@ -113,6 +113,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
