@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// This class is used for scriptableObject MagnetBoy/Level List: every level in menu order.
+/// This class is used for a scriptableObject asset: every level that the level list and the
+/// carousel show, in menu order.
 /// </summary>
-[CreateAssetMenu(menuName = "MagnetBoy/Level List")]
 public class LevelList : ScriptableObject
 {
     public List<LevelInfo> AllLevel;
