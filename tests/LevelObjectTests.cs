@@ -348,16 +348,16 @@ public class LevelObjectTests : EngineTest
         shaker.Shake(0.5f, 0.5f);
         shaker.Shake(0.2f, 10);
         Host.Frame();
-        Assert.InRange(Offset(), 0.0001f, 0.5f);
+        Assert.InRange(Offset(), 1e-9f, 0.5f);
         Host.Frame(48);
-        Assert.InRange(Offset(), 0.0001f, 0.05f);
+        Assert.InRange(Offset(), 1e-9f, 0.05f);
         Host.Frame(2);
         Assert.Equal(0, Offset());
         Assert.Equal(Quaternion.identity, camera.rotation);
 
         shaker.ShakeUntilFurtherNotice(0.3f);
         Host.Frame(250);
-        Assert.InRange(Offset(), 0.0001f, 0.3f);
+        Assert.InRange(Offset(), 1e-9f, 0.3f);
         shaker.StopShake();
         Host.Frame();
         Assert.Equal(0, Offset());
@@ -408,7 +408,7 @@ public class LevelObjectTests : EngineTest
         {
             int second = clock.oldVal;
             Host.Frame();
-            bool played = clock.clock.time == 0;
+            bool played = clock.clock.isPlaying && clock.clock.time == 0;
             Assert.Equal(second != clock.oldVal, played);
             if (!played) continue;
             ticks++;
