@@ -176,7 +176,7 @@ public class RotarySwitch3 : ControlElement {
 
     float negativeAngle(Vector2 v1, Vector2 v2) {
         float mag = Vector2.Angle(v1, v2);
-        float chk = v1.x * v2.y + v1.y * v2.x;
+        float chk = v1.y * v2.x - v1.x * v2.y;
         if(chk < 0) {
             mag *= -1; mag += 360;
         }

@@ -243,6 +243,10 @@ public class ControlPanelTests : EngineTest
         Host.Touches(new Touch { fingerId = 0, position = new Vector2(640, 960), phase = TouchPhase.Moved });
         Host.Frame();
         Assert.Equal(0.5f, car.Value, 3);
+        rotary.startAngle = 60;
+        rotary.endAngle = 150;
+        Host.Frame();
+        Assert.Equal(1, car.Value, 3);
         rotary.mode = RotarySwitch3.Mode.Binary;
         Host.Touches(new Touch { fingerId = 0, position = new Vector2(590, 910), phase = TouchPhase.Moved });
         Host.Frame();
