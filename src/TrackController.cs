@@ -191,9 +191,9 @@ public class TrackController : MonoBehaviour
             if (v <= SegmentLength[i])
             {
                 // Converts the track distance into a distance within segment i by subtracting
-                // where that segment starts.
+                // where that segment starts, no longer than the segment, which rounding can pass.
                 float start = i > 0 ? SegmentLength[i - 1] : 0;
-                return Segments[i].GetPosition(v - start);
+                return Segments[i].GetPosition(Math.Min(v - start, Segments[i].GetLength()));
             }
         }
         throw new Exception("This should not happen");

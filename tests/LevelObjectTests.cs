@@ -245,6 +245,12 @@ public class LevelObjectTests : EngineTest
         Assert.Throws<ArgumentException>(() => track.RemoveNode(loose));
 
         Assert.Equal(track.transform, track.AddCar().transform.parent);
+
+        var bend = Level.MakeTrack(false, TrackNodeType.Normal, TrackNodeType.Normal, TrackNodeType.Bezier, TrackNodeType.Normal);
+        var at = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(3, 6, 0), new Vector3(5, 0, 0) };
+        for (int i = 0; i < at.Length; i++)
+            bend.Nodes[i].transform.position = at[i];
+        Assert.Equal(at[3], Round(bend.GetPosition(bend.GetLength())));
     }
 
     static TrackCar Car(bool closed, float speed)
