@@ -76,7 +76,7 @@ public class TrackCar : Interactable, IPushButton, IRotarySwitch, ISlider
 
     public void FixedUpdate()
     {
-        if (IsActive)
+        if (IsActive && !WorksWithUnscaledTime)
             UpdatePosition();
     }
 

@@ -284,7 +284,7 @@ public class LevelObjectTests : EngineTest
         car = Car(false, 5);
         car.WorksWithUnscaledTime = true;
         Host.Frame();
-        Assert.Equal(10.0f, car.Position);
+        Assert.Equal(5.0f, car.Position);
 
         car = Car(false, 5);
         car.GetParent().DropObjects = true;
