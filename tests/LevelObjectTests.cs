@@ -384,8 +384,9 @@ public class LevelObjectTests : EngineTest
         Assert.Equal(new Vector4(100000, 100000, 100000, 100000), Shader.GetGlobalVector("_Obstacle"));
     }
 
+    /// <summary>Up to the sign of the quaternion, which gives the same rotation.</summary>
     static void AssertNear(Quaternion actual, params Quaternion[] candidates) =>
-        Assert.Contains(candidates, q => Math.Abs(q.x - actual.x) + Math.Abs(q.y - actual.y) + Math.Abs(q.z - actual.z) + Math.Abs(q.w - actual.w) < 1e-4);
+        Assert.Contains(candidates, q => Math.Abs(q.x * actual.x + q.y * actual.y + q.z * actual.z + q.w * actual.w) > 1 - 1e-5);
 
     [Fact]
     public void ClockShowsTheSystemTimeAndTicksEachSecond()
@@ -402,12 +403,14 @@ public class LevelObjectTests : EngineTest
         AssertNear(clock.armMinute.rotation, Quaternion.Euler(0, 0, before.Minute * -6), Quaternion.Euler(0, 0, after.Minute * -6));
         AssertNear(clock.armSecond.rotation, Quaternion.Euler(0, 0, before.Second * -6), Quaternion.Euler(0, 0, after.Second * -6));
 
+        // Set 6 degrees behind the target, written the long way round; half the way is 3 degrees
+        // on, or the whole way if the second turns over during the frame.
         clock.wobble = 0.5f;
-        clock.armSecond.rotation = Quaternion.identity;
         before = DateTime.Now;
+        clock.armSecond.rotation = Quaternion.Euler(0, 0, before.Second * -6 - 354);
         Host.Frame();
         after = DateTime.Now;
-        AssertNear(clock.armSecond.rotation, new[] { before, after }.Select(t => Quaternion.LerpUnclamped(Quaternion.identity, Quaternion.Euler(0, 0, t.Second * -6), 0.5f)).ToArray());
+        AssertNear(clock.armSecond.rotation, before.Second == after.Second ? new[] { Quaternion.Euler(0, 0, before.Second * -6 + 3) } : new[] { Quaternion.Euler(0, 0, before.Second * -6 + 3), Quaternion.Euler(0, 0, before.Second * -6) });
 
         int ticks = 0;
         for (var end = DateTime.Now.AddSeconds(1.1); DateTime.Now < end; Thread.Sleep(20))

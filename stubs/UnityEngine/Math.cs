@@ -66,8 +66,10 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
+        /// <summary>Eases the shorter way round: q and -q are the same rotation.</summary>
         public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {
+            if (a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
             var q = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
             float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return n == 0 ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
