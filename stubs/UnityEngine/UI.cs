@@ -15,19 +15,14 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void Invoke() => listeners.ToArray().ForEach(call => call());
+        public void Invoke() => System.Array.ForEach(listeners.ToArray(), call => call());
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void Invoke(T0 arg0) => listeners.ToArray().ForEach(call => call(arg0));
-    }
-
-    static class ArrayExtensions
-    {
-        internal static void ForEach<T>(this T[] items, System.Action<T> action) => System.Array.ForEach(items, action);
+        public void Invoke(T0 arg0) => System.Array.ForEach(listeners.ToArray(), call => call(arg0));
     }
 }
 
