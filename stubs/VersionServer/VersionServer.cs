@@ -43,8 +43,9 @@ public sealed class VersionServer : IDisposable
                 string target = (await reader.ReadLineAsync() ?? "").Split(' ')[1];
                 while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) { }
                 var file = Path.Combine(folder, target.Substring(target.LastIndexOf('/') + 1));
-                var body = File.Exists(file) ? File.ReadAllBytes(file) : Array.Empty<byte>();
-                var status = File.Exists(file) ? "200 OK" : "404 Not Found";
+                bool found = File.Exists(file);
+                var body = found ? File.ReadAllBytes(file) : Array.Empty<byte>();
+                var status = found ? "200 OK" : "404 Not Found";
                 var head = Encoding.ASCII.GetBytes($"HTTP/1.1 {status}\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n");
                 await stream.WriteAsync(head);
                 await stream.WriteAsync(body);
