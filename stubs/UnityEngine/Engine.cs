@@ -48,7 +48,8 @@ namespace UnityEngine
                     behaviour.started = true;
                     Call(behaviour, "Start");
                 }
-            foreach (var behaviour in Running().Where(b => b.started).ToList()) Call(behaviour, "FixedUpdate");
+            if (Time.timeScale > 0)
+                foreach (var behaviour in Running().Where(b => b.started).ToList()) Call(behaviour, "FixedUpdate");
             foreach (var behaviour in Running().Where(b => b.started).ToList()) Call(behaviour, "Update");
             foreach (var coroutine in coroutines.ToList())
                 if (Due(coroutine)) Step(coroutine);
@@ -296,6 +297,7 @@ namespace UnityEngine
             Engine.sceneToLoad = null;
             Engine.frame = 0;
             Engine.time = 0;
+            Time.timeScale = 1;
             Input.held = Input.wasHeld = false;
             Input.mouse = Vector3.zero;
             Input.touchList = new Touch[0];

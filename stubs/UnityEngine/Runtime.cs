@@ -9,10 +9,12 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
+    /// <summary>timeScale scales deltaTime; at 0 no FixedUpdate runs, as in Unity.</summary>
     public static class Time
     {
+        public static float timeScale { get; set; } = 1;
         public static float time => (float)Engine.time;
-        public static float deltaTime => Engine.FrameTime;
+        public static float deltaTime => Engine.FrameTime * timeScale;
         public static float unscaledDeltaTime => Engine.FrameTime;
         public static float fixedDeltaTime => Engine.FrameTime;
     }
@@ -169,13 +171,15 @@ namespace UnityEngine
 
     /// <summary>
     /// Downloads the URL when made, through the standard HTTP proxy setting; yielding it resumes the
-    /// coroutine on the next frame.
+    /// coroutine on the next frame. A failed download leaves text empty and sets error. It holds
+    /// nothing to dispose.
     /// </summary>
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string url { get; }
         public string text { get; } = "";
+        public string error { get; }
 
         public WWW(string url)
         {
@@ -186,9 +190,12 @@ namespace UnityEngine
             }
             catch (Exception e) when (e is HttpRequestException || e is System.Threading.Tasks.TaskCanceledException)
             {
+                error = e.Message;
                 Debug.LogError("WWW " + url + ": " + e.Message);
             }
         }
+
+        public void Dispose() { }
     }
 
     /// <summary>Keeps the parameters set on it.</summary>
