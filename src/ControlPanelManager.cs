@@ -38,8 +38,11 @@ public class ControlPanelManager : MonoBehaviour
 
     public void PaintControlElements()
     {
-        // Each call instantiates new copies and does not remove earlier ones, so repositioning or
-        // reconnecting adds another set.
+        // Earlier copies are destroyed, so repositioning or reconnecting replaces them.
+        foreach (ControlElement painted in GetComponentsInChildren<ControlElement>())
+        {
+            Destroy(painted.gameObject);
+        }
         foreach (ElementContainer element in ElementContainers)
         {
             if (element.ControlElement != null && element.ConnectedObjects != null)

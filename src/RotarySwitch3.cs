@@ -81,7 +81,8 @@ public class RotarySwitch3 : ControlElement {
             }
 
             if(mouseDown) {
-                if(Input.GetTouch(touchIndex).phase == TouchPhase.Ended) {
+                TouchPhase phase = Input.touches.First((x) => x.fingerId == touchIndex).phase;
+                if(phase == TouchPhase.Ended || phase == TouchPhase.Canceled) {
                     mouseDown = false;
                 } 
             }
@@ -92,7 +93,7 @@ public class RotarySwitch3 : ControlElement {
             if(Input.touchCount == 0) {
                 ScreenTouchPosition = Input.mousePosition;
             } else {
-                ScreenTouchPosition = Input.GetTouch(touchIndex).position;
+                ScreenTouchPosition = Input.touches.First((x) => x.fingerId == touchIndex).position;
             }
 
             mouseWorldPos = Camera.main.ScreenToWorldPoint(ScreenTouchPosition);
@@ -224,10 +225,11 @@ public class RotarySwitch3 : ControlElement {
                 this.output = Mathf.Sin(curAngle * Mathf.Deg2Rad);
                 break;
             case Mode.Modulo:
-                // Modulo divides the current angle by the angle between start and end, and sends 0
-                // unless endAngle is positive.
+                // Modulo divides the current angle by the angle between start and end, a full turn
+                // when they point the same way (0 and 360), and sends 0 unless endAngle is positive.
                 if(this.endAngle > 0) {
-                    this.output = (this.curAngle % 360) / this.negativeAngle(angleToVector2(this.startAngle), angleToVector2(this.endAngle));
+                    float span = this.negativeAngle(angleToVector2(this.startAngle), angleToVector2(this.endAngle));
+                    this.output = (this.curAngle % 360) / (span > 0 ? span : 360);
                 }   else {
                     this.output = 0;
                 }

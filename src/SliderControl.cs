@@ -29,9 +29,9 @@ public class SliderControl : ControlElement
             {
                 if (connectedS != null)
                 {
-                    // A connected ISlider is only updated while its current Value lies within
+                    // A connected ISlider is only updated when the slider's new value lies within
                     // MinValue..MaxValue. Otherwise the change is logged and skipped.
-                    if (connectedS.Value >= MinValue && connectedS.Value <= MaxValue)
+                    if (thisSlider.value >= MinValue && thisSlider.value <= MaxValue)
                     {
                         Interactable[] ConnectedObject = GetConnectedObjects();
                         foreach (Interactable c3s in ConnectedObject)

@@ -83,15 +83,17 @@ public class ToggleButton : ControlElement
     // resets the button
     public override void Reset()
     {
-        // The animator bools are only ever set to true here and are never cleared.
+        // One animator bool is set and the other cleared, after the first connected object.
         Interactable firsConnected = base.GetConnectedObjects()[0];
         if (firsConnected.IsActive)
         {
             animator.SetBool("StartActive", true);
+            animator.SetBool("StartInactive", false);
         }
         else
         {
             animator.SetBool("StartInactive", true);
+            animator.SetBool("StartActive", false);
         }
         // Init waits until the frame ends, after the other resets in this frame.
         StartCoroutine(InitEndOfFrame());

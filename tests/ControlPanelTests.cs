@@ -60,6 +60,7 @@ public class ControlPanelTests : EngineTest
         var lever = Painted<LeverElement_Old>(panel);
         Assert.Equal(new[] { lamp }, lever.GetConnectedObjects());
         Host.Frame();
+        Assert.Same(lever, Assert.Single(panel.GetComponentsInChildren<ControlElement>()));
 
         lever.Toggle();
         Assert.True(lamp.IsActive);
@@ -237,21 +238,26 @@ public class ControlPanelTests : EngineTest
         Host.Mouse(440, 960, false);
         Host.Frame();
 
+        // The second finger down, after the first has lifted, is the only touch.
         rotary.mode = RotarySwitch3.Mode.Modulo;
-        Host.Touches(new Touch { fingerId = 0, position = new Vector2(540, 960), phase = TouchPhase.Began });
+        Host.Touches(new Touch { fingerId = 1, position = new Vector2(540, 960), phase = TouchPhase.Began });
         Host.Frame();
-        Host.Touches(new Touch { fingerId = 0, position = new Vector2(640, 960), phase = TouchPhase.Moved });
+        Host.Touches(new Touch { fingerId = 1, position = new Vector2(640, 960), phase = TouchPhase.Moved });
         Host.Frame();
         Assert.Equal(0.5f, car.Value, 3);
         rotary.startAngle = 60;
         rotary.endAngle = 150;
         Host.Frame();
         Assert.Equal(1, car.Value, 3);
+        rotary.startAngle = 0;
+        rotary.endAngle = 360;
+        Host.Frame();
+        Assert.Equal(0.25f, rotary.output, 3);
         rotary.mode = RotarySwitch3.Mode.Binary;
-        Host.Touches(new Touch { fingerId = 0, position = new Vector2(590, 910), phase = TouchPhase.Moved });
+        Host.Touches(new Touch { fingerId = 1, position = new Vector2(590, 910), phase = TouchPhase.Moved });
         Host.Frame();
         Assert.Equal(1, car.Value, 3);
-        Host.Touches(new Touch { fingerId = 0, position = new Vector2(640, 960), phase = TouchPhase.Moved });
+        Host.Touches(new Touch { fingerId = 1, position = new Vector2(640, 960), phase = TouchPhase.Moved });
         Host.Frame();
         Assert.Equal(0, car.Value, 3);
 
@@ -280,9 +286,12 @@ public class ControlPanelTests : EngineTest
         Assert.Equal("0.8", display.GetComponent<Text>().text);
         Assert.Empty(errors);
 
-        display.Value = 5;
+        var control = Painted<SliderControl>(panel);
+        control.MinValue = 0.5f;
         slider.value = 0.2f;
-        Assert.Equal(5, display.Value);
-        Assert.Equal("Value not valid (can only be between 0 and 1)!", Assert.Single(errors));
+        Assert.Equal(0.8f, display.Value);
+        Assert.Equal("Value not valid (can only be between 0.5 and 1)!", Assert.Single(errors));
+        slider.value = 0.6f;
+        Assert.Equal(0.6f, display.Value);
     }
 }
