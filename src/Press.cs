@@ -122,15 +122,14 @@ public class Press : Interactable, IPushButton, IRotarySwitch, ISlider, IToggleS
             if (PositiveDirection)
             {
                 Head.gameObject.transform.Translate(Head.gameObject.transform.InverseTransformDirection(TempMovement, 0f, 0f));
-                // The horizontal branches also scale the body on y from the head's local y, as in
-                // the vertical case.
-                Body.gameObject.transform.localScale = new Vector3(0.9f, Head.gameObject.transform.localPosition.y / 2, 0.9f);
+                // The horizontal branches stretch the body on x to half the head's local x.
+                Body.gameObject.transform.localScale = new Vector3(Head.gameObject.transform.localPosition.x / 2, 0.9f, 0.9f);
                 Body.gameObject.transform.Translate(Body.gameObject.transform.InverseTransformDirection(TempMovement / 2, 0f, 0f));
             }
             else
             {
                 Head.gameObject.transform.Translate(Head.gameObject.transform.InverseTransformDirection(-TempMovement, 0f, 0f));
-                Body.gameObject.transform.localScale = new Vector3(0.9f, Head.gameObject.transform.localPosition.y / 2, 0.9f);
+                Body.gameObject.transform.localScale = new Vector3(Head.gameObject.transform.localPosition.x / 2, 0.9f, 0.9f);
                 Body.gameObject.transform.Translate(Body.gameObject.transform.InverseTransformDirection(-TempMovement / 2, 0f, 0f));
             }
         }

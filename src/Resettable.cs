@@ -24,6 +24,7 @@ public abstract class Resettable : MonoBehaviour
     public void Collect(bool collectTransform = true, bool resetVelocity = false)
     {
         this.valueMap.Clear();
+        this.CallOnReset = null;
         this.hasTransformData = false;
         this.HasVelocity = resetVelocity;
 

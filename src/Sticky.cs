@@ -26,10 +26,10 @@ public class Sticky : MonoBehaviour {
 
     private void OnCollisionExit2D(Collision2D collision)
     {
-        if (collision.gameObject.CompareTag("Destroyable"))
+        // Only the surface the object sticks to lets it go. Unparenting to the scene root drops any
+        // parent the object had before it touched this surface.
+        if (collision.gameObject.CompareTag("Destroyable") && collision.transform.parent == Transform)
         {
-            // Unparenting to the scene root on exit drops any parent the object had before it
-            // touched this surface.
             collision.transform.SetParent(null);
         }
     }

@@ -180,8 +180,9 @@ public class TrackController : MonoBehaviour
 
     public Vector3 GetPosition(float v)
     {
-        // With no segments this index is -1 and throws, so an empty track cannot be sampled.
-        if (v < 0 || v > SegmentLength[Segments.Length - 1])
+        // GetLength reads Segments first, which regenerates stale lengths. An empty track has no
+        // segment, so it cannot be sampled.
+        if (v < 0 || v > GetLength())
         {
             throw new ArgumentException("v should be between 0 and the length of this track");
         }

@@ -72,6 +72,9 @@ public class LevelObjectTests : EngineTest
         Assert.Equal(Vector3.one, counter.transform.localScale);
         Assert.Equal(Quaternion.identity, counter.transform.rotation);
         Assert.Equal(1, counter.Resets);
+        counter.Collect();
+        counter.Reset();
+        Assert.Equal(2, counter.Resets);
     }
 
     [Fact]
@@ -143,6 +146,12 @@ public class LevelObjectTests : EngineTest
         Assert.Equal(Vector3.zero, press.transform.position);
         Assert.Equal(Vector3.zero, press.Head.transform.localPosition);
         Assert.True(press.IsActive);
+
+        var across = Level.MakePress();
+        across.IsVertical = false;
+        Host.Frame(25);
+        Assert.Equal(1, Round(across.Head.transform.localPosition.x));
+        Assert.Equal(0.5f, Round(across.Body.transform.localScale.x));
     }
 
     [Fact]
@@ -216,14 +225,20 @@ public class LevelObjectTests : EngineTest
         Assert.Null(wall.transform.parent);
         sticky.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(crate));
         Assert.Null(crate.transform.parent);
+
+        var belt = Make<Sticky>();
+        sticky.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(crate));
+        belt.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(crate));
+        sticky.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(crate));
+        Assert.Equal(belt.transform, crate.transform.parent);
     }
 
     [Fact]
     public void TrackJoinsItsNodesIntoLinesAndCurves()
     {
         var track = Level.MakeTrack(false, TrackNodeType.Normal, TrackNodeType.Normal, TrackNodeType.Normal);
-        Assert.Equal(28.28f, Round(track.GetLength()));
         Assert.Equal(new Vector3(5, 5, 0), Round(track.GetPosition(7.071f)));
+        Assert.Equal(28.28f, Round(track.GetLength()));
         Assert.Equal(new Vector3(15, 5, 0), Round(track.GetPosition(21.213f)));
         Assert.Throws<ArgumentException>(() => track.GetPosition(28.3f));
         Assert.Throws<ArgumentException>(() => track.GetPosition(-0.1f));
