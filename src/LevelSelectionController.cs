@@ -42,9 +42,10 @@ public class LevelSelectionController : MonoBehaviour
     public float scrollSpeedHorizontal = 0.01f;
 
     /// <summary>
-    /// -1 until the first press. Since slide is clamped at 0, this start settles on the first card.
+    /// The card that slide settles on and that a load opens; the first card until a press or a
+    /// focus button moves it.
     /// </summary>
-    private int targetID = -1;
+    private int targetID = 0;
 
     MenuState menuState;
     MoveMode moveMode;
@@ -89,6 +90,10 @@ public class LevelSelectionController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // The decay is unscaledDeltaTime * 5 per frame, about 10 percent at 0.02 s. On unscaled
+        // time, like the rest of the carousel, so a swipe still ends while timeScale is 0.
+        velocityHorizontal = Mathf.Lerp(velocityHorizontal, 0, Time.unscaledDeltaTime * 5);
+
         if(menuState == MenuState.LevelSelect)
         {
             if(Input.GetMouseButtonDown(0))
@@ -167,7 +172,7 @@ public class LevelSelectionController : MonoBehaviour
             if(moveMode == MoveMode.Horizontal)
             {
                 slide += velocityHorizontal * scrollSpeedHorizontal;
-                // Horizontal mode ends once FixedUpdate has decayed the velocity below 0.001 after
+                // Horizontal mode ends once Update has decayed the velocity below 0.001 after
                 // release. The target snaps on after a third of a card: moving forward, slide 2.4
                 // gives ceil(2.067) = 3 and slide 2.2 gives 2.
                 if(Mathf.Abs(velocityHorizontal) < 0.001f && !Input.GetMouseButton(0))
@@ -247,13 +252,6 @@ public class LevelSelectionController : MonoBehaviour
             // Offset 0 is the centred card.
             CalculateCardTransform(cards[i], i - currentId - slide);
         }
-    }
-
-    void FixedUpdate()
-    {
-        // The decay is fixedDeltaTime * 5 per step; at the default 0.02 that removes 10 percent
-        // per step.
-        velocityHorizontal = Mathf.Lerp(velocityHorizontal, 0, Time.fixedDeltaTime * 5);
     }
 
     /// <summary>

@@ -32,7 +32,7 @@ public class MainMenu : LevelController
             {
                 float reverse = 1f / dif;
                 // we need to reduce the height
-                Screen.SetResolution(width, (int)(height / reverse), true);
+                Screen.SetResolution(width, (int)(height * reverse), true);
             }
 
         // After 3 s, tries one spawn per second. At most 10 are counted at once; MagnetBoyDeath

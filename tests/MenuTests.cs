@@ -58,6 +58,12 @@ public class MenuTests : EngineTest
         Click(10, 10);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.True(menu == null);
+
+        // Wider than 9:16: dif is 4/3, and the height is reduced by its reverse, 3/4.
+        Host.ScreenSize(1536, 2048);
+        Make<MainMenu>();
+        Host.Frame();
+        Assert.Equal((1536, 1536), (Screen.width, Screen.height));
     }
 
     [Fact]
@@ -111,6 +117,8 @@ public class MenuTests : EngineTest
     [Fact]
     public void CarouselSwipesBetweenCardsAndPullsOneDownToLoadIt()
     {
+        // Shown over a paused level: the carousel runs on unscaled time.
+        Time.timeScale = 0;
         var carousel = Carousel();
         var cards = carousel.cardContainer.GetComponentsInChildren<PunchCard>();
         Assert.Equal(new[] { "One", "Two", "Three" }, cards.Select(c => c.levelName.text));
@@ -159,7 +167,6 @@ public class MenuTests : EngineTest
     public void CarouselLoadButtonLoadsTheCentreCard()
     {
         var carousel = Carousel();
-        Click(540, 100);
         carousel.LoadCurrentLevel();
         Host.Frame(30);
         Assert.True(carousel.checkOut.isPlaying);
@@ -247,7 +254,7 @@ public class MenuTests : EngineTest
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
         Environment.SetEnvironmentVariable("no_proxy", null);
         var menu = Make<MainMenu>();
-        foreach (var (online, newer) in new[] { ("1.0.1", true), ("1.1.0", true), ("1.0.0", false), ("0.9.9", false) })
+        foreach (var (online, newer) in new[] { ("1.0.1", true), ("1.1.0", true), ("1.0.0", false), ("0.9.9", false), ("", false) })
         {
             File.WriteAllText(Path.Combine(folder, "Version.txt"), online);
             bool? result = null;
