@@ -52,12 +52,12 @@ public class MainMenu : LevelController
             {
                 GameObject MagnetBoyInstance = Instantiate(MagnetBoyPrefab, spawnZone.transform.position, Quaternion.identity);
 
-                Animator ForceFlying = MagnetBoyInstance.GetComponent<MagnetBoy>().animator;
+                Animator magnetBoyAnimator = MagnetBoyInstance.GetComponent<MagnetBoy>().animator;
 
-                ForceFlying.SetTrigger("ForceFlying");
+                magnetBoyAnimator.SetTrigger("ForceFlying");
 
                 // Only the spawned copy loses this component; the prefab keeps it.
-                Destroy(ForceFlying.GetComponent<MagnetBoyAnimationNotifications>());
+                Destroy(magnetBoyAnimator.GetComponent<MagnetBoyAnimationNotifications>());
             }
         }
     }

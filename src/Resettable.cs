@@ -47,14 +47,14 @@ public abstract class Resettable : MonoBehaviour
         {
             if (method.GetCustomAttributes(true).Any(att => att.GetType() == typeof(CallOnResetAttribute)))
             {
-                var att = (ResetCallback) Delegate.CreateDelegate(typeof (ResetCallback), this, method);
+                var callback = (ResetCallback) Delegate.CreateDelegate(typeof (ResetCallback), this, method);
                 if(CallOnReset == null)
                 {
-                    CallOnReset = att;
+                    CallOnReset = callback;
                 }
                 else
                 {
-                    CallOnReset += att;
+                    CallOnReset += callback;
                 }
             }
         }

@@ -72,18 +72,18 @@ public class RotarySwitch : ControlElement
         MaxAngle = NormalizeAngle(-dif);
         // DialTransform must be set here, before ResetDial and the pointer setup below read it.
         DialTransform = DialChild.transform;
-        RectTransform parentRectangularTranform = GetComponent<RectTransform>(); // rotary switch canvas is normally 2x2, 
+        RectTransform switchRectTransform = GetComponent<RectTransform>(); // rotary switch canvas is normally 2x2, 
         // except the preview canvas 4x4, so this script could be changed to work with any size canvas.
         float minLocalSize = 0;
         // The smaller side is used so that the square dial and its pointers fit a canvas that is
         // not square.
-        if(parentRectangularTranform.rect.width < parentRectangularTranform.rect.height)
+        if(switchRectTransform.rect.width < switchRectTransform.rect.height)
         {
-            minLocalSize = parentRectangularTranform.rect.width;
+            minLocalSize = switchRectTransform.rect.width;
         }
         else
         {
-            minLocalSize = parentRectangularTranform.rect.height;
+            minLocalSize = switchRectTransform.rect.height;
         }
         RectTransform DialTransformRect = DialTransform.GetComponent<RectTransform>(); // set dial rectangular transform
         // The dial diameter is 80% of the smaller side, and the pointers below are 45% of it long

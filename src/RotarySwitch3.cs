@@ -25,7 +25,7 @@ public class RotarySwitch3 : ControlElement {
 
     bool mouseDown;
     float goalAngle = 0, lastAngle = 0, curAngle = 0;
-    int touchIndex = 0;
+    int touchFingerId = 0;
     Vector2 ScreenTouchPosition = Vector2.zero;
     Vector3 mouseWorldPos;
 
@@ -73,7 +73,7 @@ public class RotarySwitch3 : ControlElement {
                 foreach (Touch touch in Input.touches) {
                     if(touch.phase == TouchPhase.Began) {
                         if(((Vector2)transform.position - (Vector2)Camera.main.ScreenToWorldPoint(touch.position)).magnitude < radius) {
-                            touchIndex = touch.fingerId;
+                            touchFingerId = touch.fingerId;
                             mouseDown = true;
                         }
                     }
@@ -81,7 +81,7 @@ public class RotarySwitch3 : ControlElement {
             }
 
             if(mouseDown) {
-                TouchPhase phase = Input.touches.First((x) => x.fingerId == touchIndex).phase;
+                TouchPhase phase = Input.touches.First((x) => x.fingerId == touchFingerId).phase;
                 if(phase == TouchPhase.Ended || phase == TouchPhase.Canceled) {
                     mouseDown = false;
                 } 
@@ -93,7 +93,7 @@ public class RotarySwitch3 : ControlElement {
             if(Input.touchCount == 0) {
                 ScreenTouchPosition = Input.mousePosition;
             } else {
-                ScreenTouchPosition = Input.touches.First((x) => x.fingerId == touchIndex).position;
+                ScreenTouchPosition = Input.touches.First((x) => x.fingerId == touchFingerId).position;
             }
 
             mouseWorldPos = Camera.main.ScreenToWorldPoint(ScreenTouchPosition);

@@ -25,23 +25,23 @@ public class SliderControl : ControlElement
     {
         if (thisSlider)
         {
-            foreach (ISlider connectedS in ConnectedISliders)
+            foreach (ISlider connectedSlider in ConnectedISliders)
             {
-                if (connectedS != null)
+                if (connectedSlider != null)
                 {
                     // A connected ISlider is only updated when the slider's new value lies within
                     // MinValue..MaxValue. Otherwise the change is logged and skipped.
                     if (thisSlider.value >= MinValue && thisSlider.value <= MaxValue)
                     {
-                        Interactable[] ConnectedObject = GetConnectedObjects();
-                        foreach (Interactable c3s in ConnectedObject)
+                        Interactable[] ConnectedObjects = GetConnectedObjects();
+                        foreach (Interactable connectedObject in ConnectedObjects)
                         {
-                            if (c3s != null)
+                            if (connectedObject != null)
                             {
-                                if (c3s is ISlider)
+                                if (connectedObject is ISlider)
                                 {
-                                    connectedS.Value = thisSlider.value;
-                                    connectedS.UpdateStateSlider(connectedS.Value);
+                                    connectedSlider.Value = thisSlider.value;
+                                    connectedSlider.UpdateStateSlider(connectedSlider.Value);
                                 }
                                 else
                                 {

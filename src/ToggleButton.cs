@@ -64,8 +64,8 @@ public class ToggleButton : ControlElement
     {
         // The button mirrors the first connected object, so at least one connected object is
         // required.
-        Interactable firsConnected = base.GetConnectedObjects()[0];
-        if (firsConnected.IsActive)
+        Interactable firstConnected = base.GetConnectedObjects()[0];
+        if (firstConnected.IsActive)
         {
             OwnInteractable.Activate();
         }
@@ -84,8 +84,8 @@ public class ToggleButton : ControlElement
     public override void Reset()
     {
         // One animator bool is set and the other cleared, after the first connected object.
-        Interactable firsConnected = base.GetConnectedObjects()[0];
-        if (firsConnected.IsActive)
+        Interactable firstConnected = base.GetConnectedObjects()[0];
+        if (firstConnected.IsActive)
         {
             animator.SetBool("StartActive", true);
             animator.SetBool("StartInactive", false);
@@ -136,8 +136,8 @@ public class ToggleOffHalf : ControlElement, IPointerDownHandler
         {
             if (ParentButton.OwnInteractable is IToggleSwitch)
             {
-                IToggleSwitch IParentButton = (IToggleSwitch)ParentButton.OwnInteractable;
-                IParentButton.UpdateToggleSwitchValue(true);
+                IToggleSwitch parentToggleSwitch = (IToggleSwitch)ParentButton.OwnInteractable;
+                parentToggleSwitch.UpdateToggleSwitchValue(true);
             }
             else
             {
@@ -180,8 +180,8 @@ public class ToggleOnHalf : ControlElement, IPointerDownHandler
         {
             if (ParentButton.OwnInteractable is IToggleSwitch)
             {
-                IToggleSwitch IParentButton = (IToggleSwitch) ParentButton.OwnInteractable;
-                IParentButton.UpdateToggleSwitchValue(false);
+                IToggleSwitch parentToggleSwitch = (IToggleSwitch) ParentButton.OwnInteractable;
+                parentToggleSwitch.UpdateToggleSwitchValue(false);
             }
             else
             {

@@ -34,20 +34,20 @@ public class VersionSystem
 	public static IEnumerator CheckForNewVersion(VersionResult vr)
 	{
 	    CheckLocalVersion();
-        string[] splitedVersion = VersionString.Split(new string[] { "." }, System.StringSplitOptions.RemoveEmptyEntries);
-        using WWW hs_post = new WWW(OnlineVersionUrl);
-        yield return hs_post; // Wait until the download is done
-        Debug.Log(hs_post.text);
-        string [] splitedWWW = hs_post.text.Split(new string[] { "." }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] localVersionParts = VersionString.Split(new string[] { "." }, System.StringSplitOptions.RemoveEmptyEntries);
+        using WWW versionRequest = new WWW(OnlineVersionUrl);
+        yield return versionRequest; // Wait until the download is done
+        Debug.Log(versionRequest.text);
+        string [] onlineVersionParts = versionRequest.text.Split(new string[] { "." }, System.StringSplitOptions.RemoveEmptyEntries);
         bool newer = false;
         // Compares the first three dot-separated parts as integers, most significant first, and
         // the first difference decides. Local 1.2.9 against online 1.3.0 reports newer, and equal
         // versions report false. A failed download reports false, and a shorter online version
         // compares only the parts it has.
-        for (int i = 0; i < 3 && string.IsNullOrEmpty(hs_post.error) && i < splitedWWW.Length; i++)
+        for (int i = 0; i < 3 && string.IsNullOrEmpty(versionRequest.error) && i < onlineVersionParts.Length; i++)
         {
-            int localPart = int.Parse(splitedVersion[i]);
-            int onlinePart = int.Parse(splitedWWW[i]);
+            int localPart = int.Parse(localVersionParts[i]);
+            int onlinePart = int.Parse(onlineVersionParts[i]);
             if (localPart != onlinePart)
             {
                 newer = localPart < onlinePart;
