@@ -55,11 +55,11 @@ public class ControlPanelManager : MonoBehaviour
 
                 // The grid is XSize by YSize cells, and anchors are fractions of it; e.g. x 1 with
                 // width 2 spans 0.25 to 0.75.
-                float xMin = (float)element.XPosition / (float)ControlPanelManager.XSize;
-                float xMax = (float)(element.XPosition + instance.Width) / (float)ControlPanelManager.XSize;
+                float xMin = (float)element.XPosition / ControlPanelManager.XSize;
+                float xMax = (float)(element.XPosition + instance.Width) / ControlPanelManager.XSize;
 
-                float yMin = (float)(element.YPosition + instance.Height) / (float)ControlPanelManager.YSize;
-                float yMax = (float)element.YPosition / (float)ControlPanelManager.YSize;
+                float yMin = (float)(element.YPosition + instance.Height) / ControlPanelManager.YSize;
+                float yMax = (float)element.YPosition / ControlPanelManager.YSize;
 
                 // The y axis is flipped so that row 0 is at the top of the panel.
                 rectPosition.anchorMin = new Vector2(xMin, 1 - yMin);

@@ -20,7 +20,7 @@ public class MainMenu : LevelController
         // The target aspect is 9:16 portrait. For 1080x2400 the current aspect is 0.45, so dif is
         // 0.8 and the width is set to 80 percent of the display width.
         float target = 9f/16;
-        float current = (float) Screen.width / (float) Screen.height;
+        float current = (float) Screen.width / Screen.height;
         float dif = current / target;
 
             if(dif < 1)

@@ -158,8 +158,8 @@ public class Press : Interactable, IPushButton, IRotarySwitch, ISlider, IToggleS
                     else bodySpawnPos.x = Head.transform.position.x + (2 * (i + 1));
                 }
 
-                GameObject temp = Instantiate(Body, bodySpawnPos, Head.transform.rotation) as GameObject;
-                temp.transform.parent = Head.transform;
+                GameObject bodyPart = Instantiate(Body, bodySpawnPos, Head.transform.rotation);
+                bodyPart.transform.parent = Head.transform;
             }
         }
     }

@@ -50,13 +50,11 @@ public class RotarySwitch : ControlElement
         base.Start();
         InitializeChildren();
         // Connected objects get the initial value once at start, before any drag.
-        Interactable[] ConnectedObjects = GetConnectedObjects();
-        foreach (Interactable i in ConnectedObjects)
+        foreach (Interactable i in GetConnectedObjects())
         {
             if (i != null && i is IRotarySwitch)
             {
-                IRotarySwitch isw = (IRotarySwitch)i;
-                isw.UpdateRotarySwitchValue(NormalizedValue);
+                ((IRotarySwitch)i).UpdateRotarySwitchValue(NormalizedValue);
                 continue;
             }
         }
@@ -188,13 +186,11 @@ public class RotarySwitch : ControlElement
     // update connected object
     public void UpdateConnectedObjectState()
     {
-        Interactable[] ConnectedObjects = GetConnectedObjects();
-        foreach (Interactable i in ConnectedObjects)
+        foreach (Interactable i in GetConnectedObjects())
         {
             if (i != null && i is IRotarySwitch)
             {
-                IRotarySwitch isw = (IRotarySwitch)i;
-                isw.UpdateRotarySwitchValue(NormalizedValue);
+                ((IRotarySwitch)i).UpdateRotarySwitchValue(NormalizedValue);
                 continue;
             }
         }

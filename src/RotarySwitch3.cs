@@ -236,11 +236,9 @@ public class RotarySwitch3 : ControlElement {
                 break;
         }
 
-        Interactable[] ConnectedObjects = GetConnectedObjects();
-        foreach(Interactable i in ConnectedObjects) {
+        foreach(Interactable i in GetConnectedObjects()) {
             if(i != null && i is IRotarySwitch) {
-                IRotarySwitch isw = (IRotarySwitch)i;
-                isw.UpdateRotarySwitchValue(output);
+                ((IRotarySwitch)i).UpdateRotarySwitchValue(output);
                 continue;
             }
         }

@@ -33,8 +33,7 @@ public class SliderControl : ControlElement
                     // MinValue..MaxValue. Otherwise the change is logged and skipped.
                     if (thisSlider.value >= MinValue && thisSlider.value <= MaxValue)
                     {
-                        Interactable[] ConnectedObjects = GetConnectedObjects();
-                        foreach (Interactable connectedObject in ConnectedObjects)
+                        foreach (Interactable connectedObject in GetConnectedObjects())
                         {
                             if (connectedObject != null)
                             {

@@ -121,8 +121,7 @@ public class ToggleOffHalf : ControlElement, IPointerDownHandler
             {
                 if (i is IToggleSwitch)
                 {
-                    IToggleSwitch iT = (IToggleSwitch)i;
-                    iT.UpdateToggleSwitchValue(true);
+                    ((IToggleSwitch)i).UpdateToggleSwitchValue(true);
                 }
                 else
                 {
@@ -136,8 +135,7 @@ public class ToggleOffHalf : ControlElement, IPointerDownHandler
         {
             if (ParentButton.OwnInteractable is IToggleSwitch)
             {
-                IToggleSwitch parentToggleSwitch = (IToggleSwitch)ParentButton.OwnInteractable;
-                parentToggleSwitch.UpdateToggleSwitchValue(true);
+                ((IToggleSwitch)ParentButton.OwnInteractable).UpdateToggleSwitchValue(true);
             }
             else
             {
@@ -167,8 +165,7 @@ public class ToggleOnHalf : ControlElement, IPointerDownHandler
             {
                 if (i is IToggleSwitch)
                 {
-                    IToggleSwitch iT = (IToggleSwitch)i;
-                    iT.UpdateToggleSwitchValue(false);
+                    ((IToggleSwitch)i).UpdateToggleSwitchValue(false);
                 }
                 else
                 {
@@ -180,8 +177,7 @@ public class ToggleOnHalf : ControlElement, IPointerDownHandler
         {
             if (ParentButton.OwnInteractable is IToggleSwitch)
             {
-                IToggleSwitch parentToggleSwitch = (IToggleSwitch) ParentButton.OwnInteractable;
-                parentToggleSwitch.UpdateToggleSwitchValue(false);
+                ((IToggleSwitch)ParentButton.OwnInteractable).UpdateToggleSwitchValue(false);
             }
             else
             {
